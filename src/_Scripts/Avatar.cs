@@ -80,6 +80,7 @@ public class Avatar : MonoBehaviour
 			foreach (RaycastHit hit in hits) {
 				if (hit.collider.gameObject.name == "spawnedBullet") {
 					Instantiate (explosion, hit.point, Quaternion.identity);	
+					hellMan.DestroyedBullet (hit.point);
 					Destroy (hit.collider.gameObject);
 				}
 			}

@@ -1,7 +1,8 @@
 // The start: does the Unity player's part. It loads "intro", then reads lines of input, each one
 // "FRAMES KEY... mx=X my=Y", runs that many frames with those keys held and that mouse movement,
-// and prints what the screen shows after them.
+// and prints what the screen shows after them: the time, the camera and what is under the crosshair, the GUI.
 using System;
+using System.Linq;
 using UnityEngine;
 
 static class Program
@@ -33,8 +34,11 @@ static class Program
 			for (int i = 0; i < frames; i++)
 				Engine.Frame ();
 			Console.WriteLine ("time " + Time.time.ToString ("F2"));
-			if (Camera.main)
-				Console.WriteLine ("camera at " + Camera.main.transform.position + " facing " + Camera.main.transform.forward);
+			if (Camera.main) {
+				Ray ray = Camera.main.ScreenPointToRay (new Vector3 (Screen.width / 2, Screen.height / 2));
+				RaycastHit sight = Physics.RaycastAll (ray, 300).OrderBy (h => Vector3.Distance (h.point, ray.origin)).FirstOrDefault ();
+				Console.WriteLine ("camera at " + ray.origin + " facing " + ray.direction + (sight.collider ? ", in sight: " + sight.collider.gameObject.name + " at " + sight.point : ""));
+			}
 			foreach (string draw in GUI.draws)
 				Console.WriteLine ("  " + draw);
 		}

@@ -131,7 +131,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Space, A, D, S, W, Return, Escape, LeftControl, RightControl, Mouse0 }
+	public enum KeyCode { Space, A, D, S, W, Return, Escape, LeftControl, RightControl, Mouse0 }
 
 	public static class Input
 	{

@@ -185,7 +185,7 @@ namespace UnityEngine
 		{
 			List<Collider> all = Colliders ();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)> ();
-			foreach (Collider a in all.ToArray ()) {
+			foreach (Collider a in all) {
 				Rigidbody body = a.rigidbody;
 				SphereCollider sphere = a as SphereCollider;
 				if (body == null || sphere == null)

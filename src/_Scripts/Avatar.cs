@@ -91,6 +91,20 @@ public class Avatar : MonoBehaviour
 				isFlashing = false;
 			}
 		}
+		if (Input.GetKeyDown (KeyCode.LeftControl) || (Input.GetKeyDown (KeyCode.RightControl) && !crouched)) {
+			crouched = true;
+			transform.localScale = new Vector3 (1, 0.5f, 1);
+		} 
+		if (Input.GetKeyUp (KeyCode.LeftControl) || (Input.GetKeyUp (KeyCode.RightControl)) && crouched) {
+			if (Physics.CheckSphere (transform.position + Vector3.up, 1.0f)) {	
+				crouched = false;
+				transform.localScale = new Vector3 (1, 1, 1);
+				transform.position += Vector3.up * 0.5f;
+			}
+		}
+		if (Input.GetKeyDown (KeyCode.Space)) {
+			rigidbody.AddForce (transform.up * 400);
+		}
 	}
 
 	private void FixedUpdate ()
@@ -118,21 +132,6 @@ public class Avatar : MonoBehaviour
 				balance = 0f;
 				stunTimer -= Time.deltaTime;				
 			}
-		}
-	
-		if (Input.GetKeyDown (KeyCode.LeftControl) || (Input.GetKeyDown (KeyCode.RightControl) && !crouched)) {
-			crouched = true;
-			transform.localScale = new Vector3 (1, 0.5f, 1);
-		} 
-		if (Input.GetKeyUp (KeyCode.LeftControl) || (Input.GetKeyUp (KeyCode.RightControl)) && crouched) {
-			if (Physics.CheckSphere (transform.position + Vector3.up, 1.0f)) {	
-				crouched = false;
-				transform.localScale = new Vector3 (1, 1, 1);
-				transform.position += Vector3.up * 0.5f;
-			}
-		}
-		if (Input.GetKeyDown (KeyCode.Space)) {
-			rigidbody.AddForce (transform.up * 400);
 		}
 	}
 

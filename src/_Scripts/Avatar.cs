@@ -37,7 +37,7 @@ public class Avatar : MonoBehaviour
 	
 		set {
 			if (!unstable)
-				beforeHit = new Vector3 (transform.forward.x, transform.forward.y, transform.forward.z);
+				beforeHit = transform.forward;
 			unstable = value;
 			if (unstable) {
 				rigidbody.constraints = RigidbodyConstraints.FreezeRotationY;
@@ -112,7 +112,7 @@ public class Avatar : MonoBehaviour
 		rigidbody.AddForce (Vector3.down * 20);
 		if (rigidbody.velocity.magnitude < maxVelocity && (!Unstable || (Unstable && rigidbody.velocity.magnitude > okSpeed))) {
 			Vector3 addSpeed = avatarSpeed * (Input.GetAxis ("Vertical") * transform.forward + Input.GetAxis ("Horizontal") * transform.right);
-			inclinaison = AngleSexyAbs (transform.eulerAngles.x) + AngleSexyAbs (transform.eulerAngles.z);
+			inclinaison = SignedAngleAbs (transform.eulerAngles.x) + SignedAngleAbs (transform.eulerAngles.z);
 			addSpeed *= 1 / Mathf.Clamp (inclinaison, 1, 15);
 			rigidbody.AddForce (addSpeed.x, 0, addSpeed.z);
 		}
@@ -146,7 +146,7 @@ public class Avatar : MonoBehaviour
 		transform.rotation = Quaternion.Lerp (this.transform.rotation, Quaternion.LookRotation (beforeHit), 0.15f);
 
 		// On vérifie pour finir que le personnage soit des nouveau bien sur ses pieds.
-		if (balance > 1 || (AngleSexyAbs (transform.eulerAngles.x) + AngleSexyAbs (transform.eulerAngles.z) < 10)) {
+		if (balance > 1 || (SignedAngleAbs (transform.eulerAngles.x) + SignedAngleAbs (transform.eulerAngles.z) < 10)) {
 			Unstable = false;
 		} else {
 			balance += Time.deltaTime / balanceTime;
@@ -176,7 +176,7 @@ public class Avatar : MonoBehaviour
 		}
 	}
 
-	float AngleSexy (float angle)
+	float SignedAngle (float angle)
 	{
 		float persoangle = (angle + 720) % 360;
 		if (persoangle > 180 )
@@ -184,7 +184,7 @@ public class Avatar : MonoBehaviour
 		return persoangle;
 	}
 	
-	float AngleSexyAbs (float angle)
+	float SignedAngleAbs (float angle)
 	{
 		float persoangle = (angle + 720) % 360;
 		if (persoangle > 180 )

@@ -65,9 +65,9 @@ public class HellManager : MonoBehaviour
 		
 		for (int i = 0; i < 400; i++) {
 			Vector3 scale = transform.localScale;
-			Vector3 pos = new Vector3 (Random.Range (-scale.x / 2, transform.localScale.x / 2),
+			Vector3 pos = new Vector3 (Random.Range (-scale.x / 2, scale.x / 2),
 			                           Random.Range (0, 20),
-			                           Random.Range (-transform.localScale.y / 2, transform.localScale.y / 2));		
+			                           Random.Range (-scale.y / 2, scale.y / 2));		
 			GameObject curObj = (GameObject)Instantiate (tile, pos, Quaternion.identity); 
 			float size=Random.Range(2, 20);
 			curObj.transform.localScale = new Vector3 (size, size * Random.Range(1,10), size);
@@ -76,9 +76,9 @@ public class HellManager : MonoBehaviour
 		
 		for (int i = 0; i < 120; i++) {
 			Vector3 scale = transform.localScale;
-			Vector3 pos = new Vector3 (Random.Range (-scale.x / 2, transform.localScale.x / 2),
+			Vector3 pos = new Vector3 (Random.Range (-scale.x / 2, scale.x / 2),
 			                           Random.Range (0, 20),
-			                           Random.Range (-transform.localScale.y / 2, transform.localScale.y / 2));		
+			                           Random.Range (-scale.y / 2, scale.y / 2));		
 			GameObject curObj = (GameObject)Instantiate (tile, pos, Quaternion.identity); 
 			float size=Random.Range(10, 40);
 			curObj.transform.localScale = new Vector3 (size, size * Random.Range(1,3), size);
@@ -86,13 +86,13 @@ public class HellManager : MonoBehaviour
 		}
 		
 		for (int i = 0; i < 50; i++) {
-			Vector3 pos = new Vector3 ();
+			Vector3 pos;
 			int j = 0;
 			do {
 				Vector3 scale = transform.localScale;
-				pos = new Vector3 (Random.Range (-scale.x / 2, transform.localScale.x / 2), 
+				pos = new Vector3 (Random.Range (-scale.x / 2, scale.x / 2), 
 				                   7, 
-				                   Random.Range (-transform.localScale.y / 2, transform.localScale.y / 2));
+				                   Random.Range (-scale.y / 2, scale.y / 2));
 				j++;
 			} while(Physics.CheckSphere(pos, 2f) && j < 10);
 			GameObject curObj = (GameObject)Instantiate (shooter, pos, Quaternion.identity);
@@ -102,34 +102,34 @@ public class HellManager : MonoBehaviour
 		}
 
 		for (int i = 0; i < 10; i++) {
-			Vector3 pos = new Vector3 ();
+			Vector3 pos;
 			do {
 				Vector3 scale = transform.localScale;
-				pos = new Vector3 (Random.Range (-scale.x / 2, transform.localScale.x / 2), 
+				pos = new Vector3 (Random.Range (-scale.x / 2, scale.x / 2), 
 				                   2, 
-				                   Random.Range (-transform.localScale.y / 2, transform.localScale.y / 2));
+				                   Random.Range (-scale.y / 2, scale.y / 2));
 			} while(Physics.CheckSphere(pos, 1f));
-			GameObject curObj = (GameObject)Instantiate (medkit, pos, Quaternion.identity);
+			Instantiate (medkit, pos, Quaternion.identity);
 		}
 		
 		for (int i = 0; i < 7; i++) {
-			Vector3 pos = new Vector3 ();
+			Vector3 pos;
 			do {
 				Vector3 scale = transform.localScale;
-				pos = new Vector3 (Random.Range (-scale.x / 2, transform.localScale.x / 2), 
+				pos = new Vector3 (Random.Range (-scale.x / 2, scale.x / 2), 
 				                   2, 
-				                   Random.Range (-transform.localScale.y / 2, transform.localScale.y / 2));
+				                   Random.Range (-scale.y / 2, scale.y / 2));
 			} while(Physics.CheckSphere(pos, 1f));
-			GameObject curObj = (GameObject)Instantiate (ammo, pos, Quaternion.identity);
+			Instantiate (ammo, pos, Quaternion.identity);
 		}
 		
 		for (int i = 0; i < 100; i++) {
 			Vector3 pos;
 			do {
 				Vector3 scale = transform.localScale;
-				pos = new Vector3 (Random.Range (-scale.x / 2, transform.localScale.x / 2), 
+				pos = new Vector3 (Random.Range (-scale.x / 2, scale.x / 2), 
 				                   Random.Range(0, 10), 
-				                   Random.Range (-transform.localScale.y / 2, transform.localScale.y / 2));
+				                   Random.Range (-scale.y / 2, scale.y / 2));
 			} while(Physics.CheckSphere(pos, 1f));
 			GameObject curObj = (GameObject)Instantiate (pulverisator, pos, Quaternion.identity);
 			curObj.SetActive (true);

@@ -193,8 +193,8 @@ public class HellManager : MonoBehaviour
 		hellTimer = Mathf.Round (Random.Range (hellMinDelay, hellMaxDelay)) * 2;
 		musicalTime += hellTimer + 10;
 		HellManager.hell = false;
-		foreach (BlockShooter i in blockShooters) {
-			i.EndHell ();
+		foreach (BlockShooter blockShooter in blockShooters) {
+			blockShooter.EndHell ();
 		}
 	}
 
@@ -212,17 +212,17 @@ public class HellManager : MonoBehaviour
 		HellManager.hell = true;
 		hellMaterial.color = new Color(0f, 0f, 0f);
 		hellGroundMaterial.color = new Color(0f, 0f, 0f);
-		foreach (BlockShooter i in blockShooters) {
+		foreach (BlockShooter blockShooter in blockShooters) {
 			
-			i.GoHell ();
+			blockShooter.GoHell ();
 			
 		}
 	}
 
 	public void DestroyedBullet (Vector3 location)
 	{
-		foreach (BlockShooter i in blockShooters) {
-			i.DestroyedBullet (location);
+		foreach (BlockShooter blockShooter in blockShooters) {
+			blockShooter.DestroyedBullet (location);
 		}
 	}
 }

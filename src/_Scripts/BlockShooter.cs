@@ -39,8 +39,8 @@ public class BlockShooter : MonoBehaviour
 		GameObject curBullet = new GameObject ("spawnedBullet");
 		curBullet.transform.position = transform.position;
 		MeshFilter meshFilter = curBullet.AddComponent<MeshFilter> ();
-		MeshRenderer meshRenderer = curBullet.AddComponent<MeshRenderer> ();
-		Rigidbody rb = curBullet.AddComponent<Rigidbody> ();
+		curBullet.AddComponent<MeshRenderer> ();
+		curBullet.AddComponent<Rigidbody> ();
 
 		curBullet.renderer.material = bulletMat;
 

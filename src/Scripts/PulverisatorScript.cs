@@ -7,7 +7,7 @@ public class PulverisatorScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        RaycastHit[] hits = new RaycastHit[0];
+        RaycastHit[] hits;
         for (int i = 0; i < iterationCount; i++)
         {
             Vector3 randomDirection = Random.onUnitSphere;
